@@ -8,6 +8,29 @@ using System.Collections;
 public delegate AudioSource PlayAudioHandler (Transform transf,string id,float volume);
 public delegate void VolumeAudioHandler (float volume);
 
+public enum AudioType { FX, Music }
+
+/// <summary>
+/// One playable sound, filled in the scene: the id that PLAY takes, its clip and its volume group.
+/// </summary>
+[System.Serializable]
+public class AudioManagerClip {
+	public string id;
+	public AudioClip clip;
+	public AudioType audioType;
+}
+
+/// <summary>
+/// A pooled source with what it is playing now: its group, and the volume asked for before the
+/// group's volume scales it.
+/// </summary>
+public class MyAudioSource {
+	public AudioSource source;
+	public AudioFalow audioFalow;
+	public AudioType audioType;
+	public float baseVolume;
+}
+
 public class AudioManager : MonoBehaviour {
 
 	public AudioManagerClip[] audioClips;

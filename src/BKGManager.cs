@@ -105,7 +105,7 @@ public class BKGManager : MonoBehaviour {
 			selection5 -= groundColors.Length;	
 		}
 		
-		selection5 = Mathf.Clamp(selection5, 0, colors.Length - 1);
+		selection5 = Mathf.Clamp(selection5, 0, groundColors.Length - 1);
 		
 		groundMaterial.color = groundColors[selection5];
 		groundMaterial2.color = groundColors[selection5];

@@ -2,6 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+public enum GameState
+{
+    START,
+    INGAME,
+    GAME_OVER,
+    LEVEL_PASSED
+}
+
 public class GameManager : MonoBehaviour
 {
     public ReliefControl reliefControl;
@@ -95,6 +103,11 @@ public class GameManager : MonoBehaviour
 
 
     private GameState _gameState;
+
+    public GameState GetGameState()
+    {
+        return _gameState;
+    }
 
     void Start()
     {

@@ -243,7 +243,7 @@ public class SkinsList : MonoBehaviour
             openingGift = true;
             // Invoked by name, so renaming UnlockedBall breaks this silently.
             Invoke("UnlockedBall", 3);
-            AudioManager.PLAY("Spin", 0.2f).pitch = 0.6f;
+            AudioManager.PLAY(null, "Spin", 0.2f).pitch = 0.6f;
         }
         else
         {
@@ -257,7 +257,7 @@ public class SkinsList : MonoBehaviour
     {
         tutorial.ShowBackBotton();
 
-        AudioManager.PLAY("Gift", 0.2f);
+        AudioManager.PLAY(null, "Gift", 0.2f);
 
         particles.Emit();
         // Safe to index here because a cube, and so the unlock button, exists only while
