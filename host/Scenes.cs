@@ -215,7 +215,8 @@ public static class Scenes
         skins.selectButton = Obj("SelectButton", skinsMenu.transform, false);
         skins.selectedButton = Obj("SelectedButton", skinsMenu.transform, false);
         skins.unlockButton = Obj("UnlockButton", skinsMenu.transform, false);
-        skins.backButton = tutorial.backButton;
+        // The carousel hides its back button while a gift opens; the tutorial hides the whole of it.
+        skins.backButton = Obj("BackButtonIcon", tutorial.backButton.transform);
         skins.particles = Make<ParticleEmitter>("GiftParticles", skins);
         skins.skinPriceLabel = Label("SkinPriceLabel", skinsMenu.transform);
         skins.coinsLabel = score._coinsLabel[1];
