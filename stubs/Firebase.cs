@@ -48,7 +48,9 @@ namespace Firebase.Messaging
 
     public static class FirebaseMessaging
     {
+#pragma warning disable CS0067 // nothing raises it: no message ever arrives here
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+#pragma warning restore CS0067
     }
 }
 

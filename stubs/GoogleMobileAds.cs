@@ -55,7 +55,9 @@ namespace GoogleMobileAds.Api
         AdRequest request;
         bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+#pragma warning disable CS0067 // every ad loads here
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore CS0067
 
         public InterstitialAd(string adUnitId) { unitId = adUnitId; }
 
