@@ -18,7 +18,6 @@ namespace GoogleMobileAds.Api
     public class AdRequest
     {
         internal readonly Dictionary<string, string> extras = new Dictionary<string, string>();
-        internal readonly List<MediationExtras> mediation = new List<MediationExtras>();
 
         internal string Kind => extras.TryGetValue("npa", out var npa) && npa == "1" ? "non-personalised" : "personalised";
 
@@ -26,7 +25,7 @@ namespace GoogleMobileAds.Api
         {
             readonly AdRequest request = new AdRequest();
             public Builder AddExtra(string key, string value) { request.extras[key] = value; return this; }
-            public Builder AddMediationExtras(MediationExtras extras) { request.mediation.Add(extras); return this; }
+            public Builder AddMediationExtras(MediationExtras extras) => this;
             public AdRequest Build() => request;
         }
     }

@@ -66,7 +66,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material { get; set; } = new Material();
+        public Material material { get; } = new Material();
     }
 
     public static class RenderSettings
