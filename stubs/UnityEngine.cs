@@ -252,7 +252,11 @@ namespace UnityEngine
             }
             var queued = scheduler.queue.ToArray();
             scheduler.queue.Clear();
-            foreach (var task in queued) scheduler.Execute(task);
+            foreach (var task in queued)
+            {
+                scheduler.Execute(task);
+                if (task.IsFaulted) Console.WriteLine("Exception: " + task.Exception.InnerException);
+            }
         }
 
         static void Load()

@@ -147,6 +147,13 @@ public class JobTests
         Assert.Equal(0, Pref("Continues"));
         Assert.False(Play.Shown("GameOverWindow"));
         Assert.Equal(("2", "6"), (Play.Text("ScoreLabel"), Play.Text("ProgressLabel")));
+
+        // The level won after a continue loads the next one without an interstitial.
+        Play.Run("click GameManager StartLevel");
+        for (int i = 0; i < 6; i++) Play.Run("score 0", "wait 0.1");
+        Play.Run("click GameManager NextLevel", "wait 3.5");
+        Assert.Equal("level 3", Play.Text("LevelLabel"));
+        Assert.DoesNotContain("interstitial", Play.Printed());
     }
 
     [Fact]
