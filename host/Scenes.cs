@@ -30,7 +30,7 @@ public static class Scenes
     static T Make<T>(string name, Component parent = null, bool active = true) where T : Component, new() =>
         Obj(name, parent, active).AddComponent<T>();
 
-    static UILabel Label(string name, Component parent = null, string text = "") 
+    static UILabel Label(string name, Component parent = null, string text = "")
     {
         var label = Make<UILabel>(name, parent);
         label.text = text;

@@ -37,16 +37,9 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition { Top, Bottom }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class InterstitialAd
     {
@@ -109,7 +102,7 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("[ads] rewarded video " + unitId + " shown, " + request.Kind);
             loaded = false;
-            Engine.Later(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }));
+            Engine.Later(() => OnAdRewarded?.Invoke(this, new Reward()));
         }
     }
 }

@@ -51,6 +51,5 @@ public class TweenPosition : UITweener { }
 
 public class UIPlayTween : MonoBehaviour
 {
-    public int timesPlayed { get; private set; }
-    public void Play(bool forward) => timesPlayed++;
+    public void Play(bool forward) { }
 }

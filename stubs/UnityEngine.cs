@@ -5,7 +5,6 @@
 // simulated; the host example reports taps and contacts. No registry serves the Unity engine.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;

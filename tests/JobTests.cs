@@ -12,7 +12,7 @@ public class JobTests
     static int Pref(string key) => PlayerPrefs.GetInt(key);
     static int Number(string label) => int.Parse(Play.Text(label));
 
-    internal static AudioSource Source(string clip) =>
+    static AudioSource Source(string clip) =>
         Engine.Objects.Select(o => o.GetComponent<AudioSource>()).First(s => s?.clip?.name == clip);
 
     /// <summary>Plays a level-2 round from the start until its timer runs out.</summary>
