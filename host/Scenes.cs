@@ -10,13 +10,14 @@ public static class Scenes
 {
     static readonly string[] clipIds = { "Bola", "Especial", "FimBonus", "Musica", "Quake", "Rain", "Thunder", "Gift", "Coin", "Vitoria", "GameOver", "BonusBall", "Ponto", "Combo", "Spin" };
 
-    /// <summary>A fresh player: the engine forgets everything, both scenes are registered and scene 0 loads.</summary>
+    /// <summary>A fresh player: the engine forgets everything, both scenes are registered, scene 0 loads and frames run until scene 1 is up.</summary>
     public static void Launch()
     {
         Engine.Reset();
         Engine.RegisterScene(0, Boot);
         Engine.RegisterScene(1, Game);
         Engine.LoadScene(0);
+        while (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != 1) Engine.Frame();
     }
 
     static GameObject Obj(string name, Component parent = null, bool active = true, string tag = "Untagged")

@@ -29,7 +29,6 @@ static class Play
         output = new StringWriter();
         Console.SetOut(output);
         Scenes.Launch();
-        Run("wait 1");
     }
 
     public static void Run(params string[] lines)
