@@ -5,8 +5,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The host's part of Unity: starts the boot scene, then turns typed lines into frames, taps,
-/// button clicks and the contacts the physics engine would report.
+/// The host's part of Unity: starts the boot scene and runs frames until the game scene is up,
+/// then turns typed lines into frames, taps, button clicks and the contacts the physics engine
+/// would report.
 /// </summary>
 public static class Program
 {
