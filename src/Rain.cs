@@ -30,10 +30,14 @@ public class Rain : MonoBehaviour {
         this.rainLoop.loop = true;
         // Only 51 to 99 pick the right side, so left is slightly likelier.
         if (Random.Range (0, 100) > 50) {
+            leftRain.SetActive (false);
+            leftWind.SetActive (false);
             rightRain.SetActive (true);
             rightWind.SetActive (true);
             this.direction = 1f;
         } else {
+            rightRain.SetActive (false);
+            rightWind.SetActive (false);
             leftRain.SetActive (true);
             leftWind.SetActive (true);
             this.direction = -1f;
