@@ -362,6 +362,10 @@ public class PluginsManager : MonoBehaviour
     {
         string adUnitId = "YOUR_GAMEOVER_INTERSTITIAL_AD_UNIT_ID";
 
+        if (interstitialGameover != null)
+        {
+            interstitialGameover.Destroy();
+        }
         interstitialGameover = new InterstitialAd(adUnitId);
         interstitialGameover.LoadAd(GetRequest());
         interstitialGameover.OnAdClosed += (sender, args) =>

@@ -67,6 +67,12 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
+
+        public void Destroy()
+        {
+            Console.WriteLine("[ads] " + unitId + " destroyed");
+            loaded = false;
+        }
     }
 
     public class BannerView
